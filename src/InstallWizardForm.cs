@@ -10,6 +10,7 @@ using System.Resources;
 using CommunityServerInstall.WebApplicationInstaller.Actions;
 using CommunityServerInstall.WebApplicationInstaller.Controls;
 using CommunityServerInstall.WebApplicationInstaller.Helpers;
+using CommunityServerInstall.WebApplicationInstaller.Resources;
 
 namespace CommunityServerInstall.WebApplicationInstaller {
 	public class InstallWizardForm : System.Windows.Forms.Form

@@ -21,10 +21,12 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 			string ConnString = (string) bag[Properties.SqlConnectionString];
 
 			try {
+				bag[Properties.DropDb] = false;
 				// Creation is skipped when the database exists, so rerunning the step leaves an
 				// existing database alone.
 				if( !SqlConfig.CheckDatabaseExists(DbName, ConnString) ) {
 					SqlConfig.CreateDatabase(DbName, ConnString);
+					bag[Properties.DropDb] = true;
 				}
 			}catch( Exception ex ) {
 				throw new ApplicationException(

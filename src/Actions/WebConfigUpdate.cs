@@ -41,6 +41,7 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 			string mailUserKeyXPath = string.Format(XPATH_EXPR, MAILUSER_KEY);
 			string mailPasswordKeyXPath = string.Format(XPATH_EXPR, MAILPASSWORD_KEY);
 
+			string failedPath = webConfigPath;
 			try {
 				XmlDocument webConfigDoc = new XmlDocument();
 				webConfigDoc.Load(webConfigPath);
@@ -61,6 +62,7 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 
 				//Get Xml data
 				webConfigDoc = new XmlDocument();
+				failedPath = connStringsPath;
 				// The connection string lives in a separate file from the web.config holding the
 				// owner.
 				webConfigDoc.Load(connStringsPath);
@@ -73,10 +75,8 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 			}
 
 			catch (Exception e) {
-				// The message always names the web.config path, even when the connection-string
-				// file failed.
 				throw new ApplicationException(
-					string.Format("Error modifying Web.Config. Path: {0}", webConfigPath),
+					string.Format("Error modifying {0}", failedPath),
 					e
 					);
 			}
