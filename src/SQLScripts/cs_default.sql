@@ -1,3 +1,3 @@
-INSERT INTO [dbo].[aspnet_Roles] (RoleName) VALUES ('SystemAdministrator')
-INSERT INTO [dbo].[aspnet_Roles] (RoleName) VALUES ('Everyone')
+INSERT INTO [dbo].[aspnet_Roles] (RoleName) VALUES ('SystemAdministrator');
+INSERT INTO [dbo].[aspnet_Roles] (RoleName) VALUES ('Everyone');
 GO
