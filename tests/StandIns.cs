@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using CommunityServerInstall.WebApplicationInstaller;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -28,7 +28,7 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 				System.Diagnostics.Process cacls = System.Diagnostics.Process.Start(info);
 				string output = cacls.StandardOutput.ReadToEnd();
 				cacls.WaitForExit();
-				Trace.WriteLine(output);
+				Trace.WriteLine(output.TrimEnd());
 				if (cacls.ExitCode != 0)
 				{
 					throw new ApplicationException(String.Format("Error granting {0} access to {1}: {2}", User, Folder, output));
