@@ -16,10 +16,8 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 		{
 			ArrayList paths = new ArrayList();
 			paths.Add(Website.ConfigPath);
-			foreach (string key in new string[] { Properties.AppConfigPath, Properties.ConnstrConfigPath })
-			{
-				paths.Add(bag[key]);
-			}
+			paths.Add(bag[Properties.AppConfigPath]);
+			paths.Add(bag[Properties.ConnstrConfigPath]);
 			paths.AddRange(DatabaseStructureCreation.ScriptPaths(bag));
 			foreach (string path in paths)
 			{

@@ -15,21 +15,21 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 
 		public void Do(IDictionary bag)
 		{
-			string Path = (string)bag[Properties.WebApplicationPath];
+			string WebPath = (string)bag[Properties.WebApplicationPath];
 
 			if ((bool)bag[Properties.WebApplicationCreateSite])
 			{
-				Website website = Website.CreateSite((string)bag[Properties.WebApplicationSiteName], Path);
+				Website website = Website.CreateSite((string)bag[Properties.WebApplicationSiteName], WebPath);
 				bag[Properties.WebApplicationID] = website.id;
 				bag[Properties.WebApplicationURL] = website.CalculatePath(String.Empty);
 			}
 			else if ((bool)bag[Properties.WebApplicationUseRoot])
 			{
-				previousRootPath = Website.SetRootPath((int)bag[Properties.WebApplicationID], Path);
+				previousRootPath = Website.SetRootPath((int)bag[Properties.WebApplicationID], WebPath);
 			}
 			else
 			{
-				Website.AddApplication((int)bag[Properties.WebApplicationID], (string)bag[Properties.WebApplicationName], Path);
+				Website.AddApplication((int)bag[Properties.WebApplicationID], (string)bag[Properties.WebApplicationName], WebPath);
 			}
 		}
 
