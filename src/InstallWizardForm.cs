@@ -21,7 +21,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 		public const string VIRTUAL_DIR_DIRECTORY_NAME = "Web";
 		public const string OWNER_DB = "dbo";
 		public const string TRUSTED_CONNSTRING = "Data Source={0};Initial Catalog={1};Integrated Security=SSPI";
-		public const string SQLAUTH_CONNSTRING = "Data Source={0};Initial Catalog={1};User ID={2};Password={3}";
+		public const string SQLAUTH_CONNSTRING = "Data Source={0};Initial Catalog={1};User ID=\"{2}\";Password=\"{3}\"";
 		public const string WIN2K3_ASPNET_USER = @"NT AUTHORITY\NETWORK SERVICE";
 		public string WIN_ASPNET_USER = System.Environment.MachineName + @"\ASPNET";
 		public const string SQL_SCRIPT_PATH = @"SQLScripts\";
@@ -404,6 +404,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 		private void SetActive(BaseWizardPageControl controlToActivate)
 		{
 			controlToActivate.Visible = true;
+			controlToActivate.IsValidChanged -= new EventHandler(controlToActivate_IsValidChanged);
 			controlToActivate.IsValidChanged += new EventHandler(controlToActivate_IsValidChanged);
 			if(controlToActivate.IsValid)
 			{
@@ -418,7 +419,8 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 		private void controlToActivate_IsValidChanged(object sender, System.EventArgs e)
 		{
 			BaseWizardPageControl control = (BaseWizardPageControl) sender;
-			Next.Enabled = control.IsValid;
+			if (control.Visible)
+				Next.Enabled = control.IsValid;
 		}
 
 		private void controller_ActionFinished(object sender, ActionFinishedEventArgs e)
@@ -450,7 +452,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 			else
 			{
 				bag[Properties.WebApplicationSiteName] =
-					WebSiteWizardPage.comboWebsites.SelectedText;
+					WebSiteWizardPage.comboWebsites.Text;
 
 				Helpers.Website Website =
 					(Helpers.Website)WebSiteWizardPage.comboWebsites.SelectedValue;
@@ -580,8 +582,8 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 					String.Format(SQLAUTH_CONNSTRING,
 						bag[Properties.SqlServerName],
 						"master",
-						bag[Properties.SqlAuthConnectionUsername],
-						bag[Properties.SqlAuthConnectionPassword]);
+						((string)bag[Properties.SqlAuthConnectionUsername]).Replace("\"", "\"\""),
+						((string)bag[Properties.SqlAuthConnectionPassword]).Replace("\"", "\"\""));
 						
 			if ((bool)bag[Properties.WindowsAuthLogin])
 				bag[Properties.WebAppSqlConnectionString] =
@@ -592,7 +594,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 				bag[Properties.WebAppSqlConnectionString] =
 					String.Format(SQLAUTH_CONNSTRING,
 						bag[Properties.SqlServerName], bag[Properties.SqlDatabaseName],
-						bag[Properties.SqlAuthLoginUsername], bag[Properties.SqlAuthLoginPassword]);
+						((string)bag[Properties.SqlAuthLoginUsername]).Replace("\"", "\"\""), ((string)bag[Properties.SqlAuthLoginPassword]).Replace("\"", "\"\""));
 						
 			if ((bool)bag[Properties.WindowsAuthConnection])
 				bag[Properties.WebAppSqlConnectionStringAdmin] =
@@ -600,7 +602,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 			else
 				bag[Properties.WebAppSqlConnectionStringAdmin] =
 					String.Format(SQLAUTH_CONNSTRING, bag[Properties.SqlServerName], bag[Properties.SqlDatabaseName],
-					bag[Properties.SqlAuthConnectionUsername], bag[Properties.SqlAuthConnectionPassword]);
+					((string)bag[Properties.SqlAuthConnectionUsername]).Replace("\"", "\"\""), ((string)bag[Properties.SqlAuthConnectionPassword]).Replace("\"", "\"\""));
 		}
 
 		private void Install()
@@ -689,7 +691,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 
 					Application.Exit();
 
-					break;
+					return;
 			}
 
 			NextStep();
