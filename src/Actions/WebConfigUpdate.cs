@@ -12,11 +12,11 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 	public class WebConfigUpdate : IAction
 	{
 		/// <summary>
-		/// Fills the key of an appSettings-style entry; XPATH2_EXPR fills the name of a
+		/// Fills the key of an appSettings-style entry; NAME_XPATH_EXPR fills the name of a
 		/// connection-string entry.
 		/// </summary>
-		private const string XPATH_EXPR = "//add[@key = '{0}']";
-		private const string XPATH2_EXPR = "//add[@name = '{0}']";
+		private const string KEY_XPATH_EXPR = "//add[@key = '{0}']";
+		private const string NAME_XPATH_EXPR = "//add[@name = '{0}']";
 		private const string CONN_STRING_KEY = "SiteSqlServer";
 		private const string SQL_OWNER_KEY = "SiteSqlServerOwner";
 		private const string MAILSERVER_KEY = "MailServer";
@@ -35,11 +35,11 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 			string webConfigPath = (string)bag[Properties.AppConfigPath];
 			string connStringsPath = (string)bag[Properties.ConnstrConfigPath];
 
-			string connStringKeyXPath = string.Format(XPATH2_EXPR, CONN_STRING_KEY);
-			string sqlOwnerKeyXPath = string.Format(XPATH_EXPR, SQL_OWNER_KEY);
-			string mailServerKeyXPath = string.Format(XPATH_EXPR, MAILSERVER_KEY);
-			string mailUserKeyXPath = string.Format(XPATH_EXPR, MAILUSER_KEY);
-			string mailPasswordKeyXPath = string.Format(XPATH_EXPR, MAILPASSWORD_KEY);
+			string connStringKeyXPath = string.Format(NAME_XPATH_EXPR, CONN_STRING_KEY);
+			string sqlOwnerKeyXPath = string.Format(KEY_XPATH_EXPR, SQL_OWNER_KEY);
+			string mailServerKeyXPath = string.Format(KEY_XPATH_EXPR, MAILSERVER_KEY);
+			string mailUserKeyXPath = string.Format(KEY_XPATH_EXPR, MAILUSER_KEY);
+			string mailPasswordKeyXPath = string.Format(KEY_XPATH_EXPR, MAILPASSWORD_KEY);
 
 			string failedPath = webConfigPath;
 			try {
