@@ -37,9 +37,6 @@ namespace CommunityServerInstall.WebApplicationInstaller.Actions
 
 			string connStringKeyXPath = string.Format(NAME_XPATH_EXPR, CONN_STRING_KEY);
 			string sqlOwnerKeyXPath = string.Format(KEY_XPATH_EXPR, SQL_OWNER_KEY);
-			string mailServerKeyXPath = string.Format(KEY_XPATH_EXPR, MAILSERVER_KEY);
-			string mailUserKeyXPath = string.Format(KEY_XPATH_EXPR, MAILUSER_KEY);
-			string mailPasswordKeyXPath = string.Format(KEY_XPATH_EXPR, MAILPASSWORD_KEY);
 
 			string failedPath = webConfigPath;
 			try {
