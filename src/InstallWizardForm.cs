@@ -425,7 +425,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 
 		private void controller_ActionFinished(object sender, ActionFinishedEventArgs e)
 		{
-			InstallWizardPage.UpdateProgressBar((int)(((double)(e.ActionIndex+1)/(double)e.TotalActions)*100));
+			InstallWizardPage.UpdateProgressBar((int)((double)(e.ActionIndex+1)/e.TotalActions*100));
 		}
 
 		private void controller_InstallationFinished(object sender, System.EventArgs e)
@@ -661,7 +661,7 @@ namespace CommunityServerInstall.WebApplicationInstaller {
 					if (SqlConfig.CheckDatabaseExists((string)testController.StateBag[Properties.SqlDatabaseName],(string)testController.StateBag[Properties.SqlConnectionString]))
 					{
 						MessageBox.Show(this, "The database " +
-							(string)testController.StateBag[Properties.SqlDatabaseName] +
+							testController.StateBag[Properties.SqlDatabaseName] +
 							" already exists. Please choose a different database name.",
 							"Database already exists");
 
